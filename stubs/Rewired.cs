@@ -1,0 +1,33 @@
+// A small working replacement for Rewired: the host sets each frame's actions for a
+// player (a held button 1, an axis -1 to 1) and the scripts read them.
+using System.Collections.Generic;
+
+namespace Rewired;
+
+public static class ReInput
+{
+    public static PlayerHelper players = new();
+}
+
+public class PlayerHelper
+{
+    Dictionary<int, Player> all = new();
+    public Player GetPlayer(int id) => all.TryGetValue(id, out var p) ? p : all[id] = new();
+}
+
+public class Player
+{
+    Dictionary<string, float> now = new(), before = new();
+
+    public void SetActions(Dictionary<string, float> held)
+    {
+        before = now;
+        now = held;
+    }
+
+    static bool Held(Dictionary<string, float> values, string action) => values.GetValueOrDefault(action) != 0;
+    public float GetAxisRaw(string action) => now.GetValueOrDefault(action);
+    public bool GetButtonSinglePressHold(string action) => Held(now, action);
+    public bool GetButtonDown(string action) => Held(now, action) && !Held(before, action);
+    public bool GetButtonUp(string action) => !Held(now, action) && Held(before, action);
+}
