@@ -1,5 +1,4 @@
-// A small working replacement for Rewired: the host sets each frame's actions for a
-// player (a held button 1, an axis -1 to 1) and the scripts read them.
+// A small working replacement for Rewired: the host sets each frame's actions per player.
 using System.Collections.Generic;
 
 namespace Rewired;
@@ -19,6 +18,7 @@ public class Player
 {
     Dictionary<string, float> now = new(), before = new();
 
+    // A held button is 1, an axis -1 to 1.
     public void SetActions(Dictionary<string, float> held)
     {
         before = now;

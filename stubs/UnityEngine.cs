@@ -174,7 +174,7 @@ public class SpriteRenderer : Component
 
 public static class Physics2D
 {
-    // The first collider on a layer of the mask, stepping from the start in hundredths.
+    // Steps from the start in hundredths.
     public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
     {
         var hit = new RaycastHit2D();
@@ -255,7 +255,7 @@ public static class Engine
 
     static void Tell(GameObject o, string method, object arg) => o.components.OfType<MonoBehaviour>().ToList().ForEach(b => Send(b, method, arg));
 
-    // Moves the bodies, a falling solid one landing on a solid with no body, then sends contacts.
+    // Moves the bodies, landing a falling solid on a solid with no body, then sends contacts.
     static void Simulate()
     {
         var cols = Colliders();

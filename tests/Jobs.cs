@@ -41,10 +41,11 @@ public class Jobs
     }
 
     [Fact]
-    public void TouchingBadReloadsTheLevel()
+    public void TouchingBadOrAlsoBadReloadsTheLevel()
     {
         Assert.Contains("(-3.90, 1.50)", Load("level1", "14 MoveH=-1"));
         Assert.Contains("(0.00, 1.50)", Play("1 MoveH=-1"));
+        Assert.StartsWith("level2 (0.00, 1.50)", Load("level2", "16 MoveH=-1"));
     }
 
     [Fact]
