@@ -92,7 +92,7 @@ public static class Program
         Level("Bad");
         var mirror = Obj("Mirror", 5, 2.5f, 2, 0.6f, capsule: true);
         var grab = mirror.AddComponent<PlayerGrab>();
-        grab.grappingSpeed = 10;
+        grab.grabbingSpeed = 10;
         grab.normalSpeed = 15;
         mirror.AddComponent<Rigidbody2D>().gravityScale = 0;
         Obj("SourceBeam", 10, 6.2f, 0.5f, 7, "light");

@@ -17,7 +17,7 @@ public class PlayerGrab : MonoBehaviour
     public PlayerMovePlatformer pm;
     public PlayerCollision pc;
 
-    public int grappingSpeed;
+    public int grabbingSpeed;
     public int normalSpeed;
 
     // Start is called before the first frame update
@@ -39,12 +39,12 @@ public class PlayerGrab : MonoBehaviour
             if (player.GetButtonSinglePressHold("Grab") == true)
             {
                 transform.parent = playerS.transform;
-                pm.isGrap = true;
+                pm.isGrabbing = true;
                 cc.size = new Vector2(4, 4);
                 rb2d.simulated = false;
                 isGrabbed = true;
                 pc.pGrab = false;
-                pm.playerSpeed = grappingSpeed;
+                pm.playerSpeed = grabbingSpeed;
             }
 
 
@@ -56,7 +56,7 @@ public class PlayerGrab : MonoBehaviour
             if(player.GetButtonUp("Grab") == true)
             {
                 transform.parent = null;
-                pm.isGrap = false;
+                pm.isGrabbing = false;
                 cc.size = new Vector2(2f, 0.6f);
                 rb2d.simulated = true;
                 isGrabbed = false;

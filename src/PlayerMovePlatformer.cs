@@ -30,7 +30,7 @@ public class PlayerMovePlatformer : MonoBehaviour
 
     private SpriteRenderer spriteR;
 
-    public bool isGrap;
+    public bool isGrabbing;
 
     // Start is called before the first frame update
     void Start()
@@ -79,7 +79,7 @@ public class PlayerMovePlatformer : MonoBehaviour
                 jumpCount = 0;
             }
 
-            if(player.GetButtonDown("Jump") && isGrap == false && jumpCount < totalJumps)
+            if(player.GetButtonDown("Jump") && isGrabbing == false && jumpCount < totalJumps)
             {
                 jumpNow = true;
                 jumpCount++;
