@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Jobs
+public class Scenes
 {
     static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
     static string Play(params string[] lines) => lines.Aggregate("", (_, line) => Program.Play(line));
