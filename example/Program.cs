@@ -52,7 +52,7 @@ public static class Program
         var m = GameObject.Find("Player")?.GetComponent<PlayerMovePlatformer>();
         var t = m?.transform;
         return SceneManager.GetActiveScene().name + (m == null ? "" : $" ({t.position.x:0.00}, {t.position.y:0.00}) isGrounded={m.isGrounded}"
-            + $" parent={t.parent?.gameObject.name ?? "none"} playerSpeed={m.playerSpeed} flipX={m.GetComponent<SpriteRenderer>().flipX} canMove={m.canMove}")
+            + $" parent={t.parent?.gameObject.name ?? "none"} playerSpeed={m.playerSpeed} flipX={m.GetComponent<SpriteRenderer>().flipX} isMoving={m.GetComponent<Animator>().GetInteger("isMoving")} canMove={m.canMove}")
             + " | " + string.Join(" ", Engine.objects.Where(o => o.activeSelf).Select(o => o.name));
     }
 

@@ -11,7 +11,7 @@ public struct Vector2
 {
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
-    public static Vector2 zero => new(0, 0);
+    public static Vector2 zero => new();
     public static Vector2 up => new(0, 1);
     public Vector2 normalized => x == 0 && y == 0 ? zero : this * (1 / MathF.Sqrt(x * x + y * y));
     public static Vector2 operator *(Vector2 v, float f) => new(v.x * f, v.y * f);
@@ -161,10 +161,10 @@ public struct RaycastHit2D
 
 public class Animator : Component
 {
-    Dictionary<string, object> values = new();
+    Dictionary<string, int> values = new();
     public void SetInteger(string name, int value) => values[name] = value;
-    public void SetBool(string name, bool value) => values[name] = value;
-    public int GetInteger(string name) => (int)values[name];
+    public void SetBool(string name, bool value) => values[name] = value ? 1 : 0;
+    public int GetInteger(string name) => values.GetValueOrDefault(name);
 }
 
 public class SpriteRenderer : Component

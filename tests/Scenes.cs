@@ -24,8 +24,7 @@ public class Scenes
     public void MoveHRunsAtPlayerSpeedAndFlips()
     {
         Assert.Contains("(3.00, 1.50)", Load("level1", "11 MoveH=1"));
-        Assert.Contains("flipX=True", Play("1 MoveH=-1"));
-        Assert.Equal(-1, Find<Animator>("Player").GetInteger("isMoving"));
+        Assert.Contains("flipX=True isMoving=-1", Play("1 MoveH=-1"));
     }
 
     [Fact]
